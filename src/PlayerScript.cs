@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using CnControls;
 
 /// <summary>
 /// Player piece. It moves along +z at moveSpeedVector, orbits the tunnel axis on input, and turns
