@@ -39,6 +39,10 @@ namespace UnityEngine
             if (obj) Engine.pendingDestroy.Add((obj, Time.time + t));
         }
 
+        /// <summary>Every live component of type T on an active object (or every active GameObject).</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.objects.Where(o => o.activeInHierarchy)
+            .SelectMany(o => o.components.Cast<Object>().Prepend(o)).OfType<T>().ToArray();
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? ((Component)target).gameObject;
@@ -112,6 +116,9 @@ namespace UnityEngine
             return default;
         }
 
+        public T[] GetComponentsInChildren<T>() => !activeInHierarchy ? new T[0] :
+            GetComponents<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -136,10 +143,11 @@ namespace UnityEngine
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
 
-    public class Transform : Component
+    public class Transform : Component, IEnumerable
     {
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
@@ -167,6 +175,7 @@ namespace UnityEngine
             value?.children.Add(this);
         }
 
+        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
