@@ -79,7 +79,7 @@ public static class Host
     public static Button[] Clickable() =>
         All<Button>().Where(b => b.gameObject.activeInHierarchy && b.enabled && b.interactable).ToArray();
 
-    static float Angle(Vector3 p) => (Mathf.Rad2Deg * (float)Math.Atan2(-p.x, p.y) + 360f) % 360f;
+    public static float Angle(Vector3 p) => (Mathf.Rad2Deg * (float)Math.Atan2(-p.x, p.y) + 360f) % 360f;
 
     public static string Screen()
     {
