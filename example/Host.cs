@@ -98,7 +98,7 @@ public static class Host
             s.Append($"[{menu.name}]");
             foreach (TMP_Text t in menu.GetComponentsInChildren<TMP_Text>().Where(t => t.enabled && t.text != ""))
                 s.Append($" {t.name}: {t.text} |");
-            s.Append("\n  buttons: " + string.Join(", ", Clickable().Where(b => b.transform.parent.gameObject == menu).Select(b => b.name)) + "\n");
+            s.Append("\n  buttons: " + string.Join(", ", Clickable().Where(b => b.transform.parent.gameObject == menu).Select(b => b.name + (b.image && b.image.sprite ? $"({b.image.sprite})" : ""))) + "\n");
         }
         if (GoogleMobileAds.Api.BannerView.AnyShowing) s.Append("banner ad showing\n");
 

@@ -73,7 +73,11 @@ public class AdsScript : MonoBehaviour
 
     public void DestroyBanner()
     {
-        bannerView.Destroy();
+        // A new scene's AdsScript has no banner until one is requested.
+        if (bannerView != null)
+        {
+            bannerView.Destroy();
+        }
     }
 
 
