@@ -147,11 +147,12 @@ public class PlayerScript : MonoBehaviour
                 {
                     myCamera.transform.Rotate(0f, 0f, rotateCamSpeed);
                 }
-                else if (myCamera.transform.rotation != Quaternion.identity)
+                else if (Quaternion.Angle(myCamera.transform.rotation, Quaternion.identity) > 0f)
                 {
                     // StartCameraRotation resets camStartTime to 0. Growing it by 0.0085 per
                     // second makes the slerp back to upright slow. canDoRotation returns only once
-                    // the camera is exactly upright.
+                    // the camera is exactly upright. Angle, unlike ==, also takes a roll past 180
+                    // degrees, whose slerp ends on the negated identity, as upright.
                     if (camStartTime < 1)
                     {
                         camStartTime += Time.deltaTime * 0.0085f;
