@@ -122,7 +122,7 @@ public static class Scenes
             GameObject s = Obj(n, prefabs.transform, tag: n);
             Add<MeshFilter>(s, f => f.sharedMesh = new Mesh { name = n });
             Add<MeshRenderer>(s);
-            Box(s, new Vector3(20, 20, 10));
+            Box(s, new Vector3(16, 16, 10));
             Add<ShapeProperties>(s, p => p.shapeName = n);
             return s;
         }).ToArray();

@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -71,4 +72,22 @@ public abstract class GameTest : IDisposable
             if (shape.tag == GM.currentMeshName) return shape;
         return null;
     }
+
+    /// <summary>Puts the player on the tunnel's radius at the angle of target, keeping its z.</summary>
+    protected void Align(Transform target) =>
+        PlayerT.position = new Vector3(target.position.x, target.position.y, PlayerT.position.z);
+
+    /// <summary>A run with the start ring cleared and the given obstacle prefab spawned ahead.</summary>
+    protected GameObject RunWith(GameObject prefab, float ahead = 600, int level = 0)
+    {
+        Do("click Start");
+        Object.Destroy(GameObject.FindGameObjectWithTag("NormalObstacle"));
+        GM.difficultyLevel = level;
+        GameObject o = Object.Instantiate(prefab, new Vector3(0, 0, PlayerT.position.z + ahead), Quaternion.identity);
+        Engine.Step();
+        return o;
+    }
+
+    protected static object CallPrivate(object target, string method, params object[] args) =>
+        target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 }
