@@ -90,4 +90,17 @@ public abstract class GameTest : IDisposable
 
     protected static object CallPrivate(object target, string method, params object[] args) =>
         target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+
+    /// <summary>Starts a run and flies offset degrees beside the player's own slot: the next slot, or the wall.</summary>
+    protected GameObject Die(float offset = 45)
+    {
+        Do("click Start");
+        GameObject ring = GameObject.FindGameObjectWithTag("NormalObstacle");
+        Engine.Step();
+        float angle = Host.Angle(OwnSlot(ring).position) + offset;
+        PlayerT.position = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0, 35, 0) + new Vector3(0, 0, PlayerT.position.z);
+        FlyPast(ring.transform.position.z + 30);
+        Assert.True(Player.isDead);
+        return ring;
+    }
 }

@@ -374,14 +374,7 @@ public class GameplayTests : GameTest
         {
             Game();
             PlayerPrefs.SetInt("HighScore", 12);
-            Do("click Start");
-            GameObject ring = Obstacles().Single();
-            Engine.Step();
-            Transform own = OwnSlot(ring);
-            float angle = Host.Angle(own.position) + (wall ? 22.5f : 45f);
-            PlayerT.position = Quaternion.AngleAxis(angle, Vector3.forward) * new Vector3(0, 35, 0) + new Vector3(0, 0, PlayerT.position.z);
-            FlyPast(ring.transform.position.z + 30);
-            Assert.True(Player.isDead);
+            GameObject ring = Die(wall ? 22.5f : 45f);
             Assert.True(Player.deathSound.isPlaying);
             Assert.False(PlayerT.GetComponent<MeshRenderer>().enabled);
             Assert.Contains(Object.FindObjectsOfType<GameObject>(), o => o.name == "DeathEffect(Clone)");
