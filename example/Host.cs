@@ -21,7 +21,14 @@ public static class Host
         {
             if (line.Trim() == "quit") break;
             Console.WriteLine("> " + line);
-            Console.WriteLine(Do(line));
+            try
+            {
+                Console.WriteLine(Do(line));
+            }
+            catch (FormatException)
+            {
+                Console.WriteLine(Do("help"));
+            }
         }
         if (UnityEngine.Application.quitRequested) Console.WriteLine("The game quit.");
         return 0;

@@ -47,21 +47,28 @@ namespace GoogleMobileAds.Api
         public void Destroy() => destroyed = true;
     }
 
-    public class InterstitialAd
+    /// <summary>The load shared by both full-screen ads: done on the next frame, failed when offline.</summary>
+    public abstract class FullScreenAd
     {
-        bool loaded;
-        public event EventHandler<EventArgs> OnAdClosed;
+        protected bool loaded;
         public event EventHandler<EventArgs> OnAdFailedToLoad;
 
-        public InterstitialAd(string adUnitId) { }
-
-        public void LoadAd(AdRequest request) => Engine.nextFrame.Add(() =>
+        protected void Load() => Engine.nextFrame.Add(() =>
         {
             loaded = !Engine.Offline;
             if (!loaded) OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
         });
 
         public bool IsLoaded() => loaded;
+    }
+
+    public class InterstitialAd : FullScreenAd
+    {
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) => Load();
 
         public void Show()
         {
@@ -73,25 +80,17 @@ namespace GoogleMobileAds.Api
         public void Destroy() => loaded = false;
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
         internal static RewardBasedVideoAd instance;
         public static RewardBasedVideoAd Instance => instance ??= new RewardBasedVideoAd();
 
-        bool loaded;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdCompleted;
         public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdFailedToLoad;
 
-        public void LoadAd(AdRequest request, string adUnitId) => Engine.nextFrame.Add(() =>
-        {
-            loaded = !Engine.Offline;
-            if (!loaded) OnAdFailedToLoad?.Invoke(this, EventArgs.Empty);
-        });
-
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request, string adUnitId) => Load();
 
         public void Show()
         {
