@@ -114,9 +114,8 @@ public static class Host
         Transform pt = p.transform;
         s.Append(p.isDead ? "player: dead\n" :
             $"player: {gm.currentMeshName} at angle {Angle(pt.position):0.0}, z {pt.position.z:0.0}, speed {p.moveSpeedVector.z:0}, score {gm.Score}, level {gm.difficultyLevel}\n");
-        float roll = Quaternion.Dot(p.myCamera.transform.rotation, Quaternion.identity);
-        if (p.myCamera.transform.rotation != Quaternion.identity)
-            s.Append($"camera roll {2 * Math.Acos(Math.Min(1, Math.Abs(roll))) * Mathf.Rad2Deg:0.0} degrees\n");
+        float roll = Quaternion.Angle(p.myCamera.transform.rotation, Quaternion.identity);
+        if (roll > 0) s.Append($"camera roll {roll:0.0} degrees\n");
         GameObject ahead = All<GameObject>()
             .Where(o => o.transform.parent == null && ObstacleTags.Contains(o.tag) && o.activeInHierarchy)
             .Where(o => o.transform.position.z > pt.position.z || o.transform.Cast<Transform>().Any(ch => ch.position.z > pt.position.z))

@@ -181,11 +181,7 @@ public static class Scenes
             p.fireFliesParticle = fireflies; p.myCamera = Add<Camera>(camera);
             p.moveSpeedVector = new Vector3(0, 0, 150); p.rotateSpeed = 55; p.ParticleZOffset = 60;
             p.HUD = canvas;
-            p.shapesSO = ShapeNames.Select(n =>
-            {
-                var so = new Shapes_SO { name = n, shapeName = n, mesh = new Mesh { name = n } };
-                return so;
-            }).ToArray();
+            p.shapesSO = ShapeNames.Select(n => new Shapes_SO { name = n, shapeName = n, mesh = new Mesh { name = n } }).ToArray();
         });
 
         Transform c = canvasObj.transform;
