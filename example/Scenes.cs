@@ -126,13 +126,15 @@ public static class Scenes
             Add<ShapeProperties>(s, p => p.shapeName = n);
             return s;
         }).ToArray();
-        // A ring's wall lies just past its slots and the orbiting collectible, so a slot decides first.
-        GameObject Obstacle(string tag, Vector3 size, Vector3 center)
+        // A prefab whose trigger box is its gate: a ring's wall, a swirl's end, or a scenery piece.
+        GameObject Gate(string name, string tag, Vector3 size, Vector3 center)
         {
-            GameObject o = Obj(tag, prefabs.transform, tag: tag);
+            GameObject o = Obj(name, prefabs.transform, tag: tag);
             Box(o, size, center);
             return o;
         }
+        GameObject Obstacle(string tag, Vector3 size, Vector3 center) => Gate(tag, tag, size, center);
+        // A ring's wall lies just past its slots and the orbiting collectible, so a slot decides first.
         GameObject normal = Obstacle("NormalObstacle", new Vector3(100, 100, 2), new Vector3(0, 0, 20));
         Add<AddShapes>(normal, a => { a.ShapesArray = shapes; a.rotationSpeed = 20f; });
         GameObject swirly = Obstacle("SwirlyObstacle", new Vector3(100, 100, 10), Vector3.zero);
@@ -144,17 +146,11 @@ public static class Scenes
         GameObject twisted = Obstacle("TwistedSwirly", new Vector3(100, 100, 10), Vector3.zero);
         Add<TwistedSwirl>(twisted, a => a.ShapesArray = shapes);
         // Scenery is far off the tunnel, so its trigger reaches across the tunnel as a gate.
-        GameObject Scenery(string name, string tag, Vector3 size, Vector3 center)
-        {
-            GameObject s = Obj(name, prefabs.transform, tag: tag);
-            Box(s, size, center);
-            return s;
-        }
-        GameObject[] groundA = { Scenery("Rocks", "EnvGroundShape", new Vector3(200, 700, 100), new Vector3(0, 300, 0)),
-            Scenery("Hills", "EnvGroundShape", new Vector3(200, 700, 100), new Vector3(0, 300, 0)) };
-        GameObject[] groundB = { Scenery("Spikes", "EnvGroundShape", new Vector3(200, 700, 100), new Vector3(0, 300, 0)) };
-        GameObject[] sides = { Scenery("Tower", "EnvSideShape", new Vector3(2000, 800, 100), Vector3.zero),
-            Scenery("Pillar", "EnvSideShape", new Vector3(2000, 800, 100), Vector3.zero) };
+        GameObject[] groundA = { Gate("Rocks", "EnvGroundShape", new Vector3(200, 700, 100), new Vector3(0, 300, 0)),
+            Gate("Hills", "EnvGroundShape", new Vector3(200, 700, 100), new Vector3(0, 300, 0)) };
+        GameObject[] groundB = { Gate("Spikes", "EnvGroundShape", new Vector3(200, 700, 100), new Vector3(0, 300, 0)) };
+        GameObject[] sides = { Gate("Tower", "EnvSideShape", new Vector3(2000, 800, 100), Vector3.zero),
+            Gate("Pillar", "EnvSideShape", new Vector3(2000, 800, 100), Vector3.zero) };
         GameObject pickup = Obj("PickupEffect", prefabs.transform), death = Obj("DeathEffect", prefabs.transform),
             perfect = Obj("PerfectEffect", prefabs.transform);
 
@@ -206,8 +202,11 @@ public static class Scenes
             Btn("Facebook", start.transform, ui.FacebookBtnPressed), Btn("YouTube", start.transform, ui.YoutubeBtnPressed),
             Btn("Share", start.transform, share.OnAndroidTextSharingClick), Btn("Rate", start.transform, share.RateUs),
         };
-        for (int i = 0; i < 4; i++) ui.imagesToRotate[i].transform.position = new Vector3(0, 300, 0);
-        for (int i = 0; i < 4; i++) ui.imagesToRotate[i].transform.RotateAround(Vector3.zero, Vector3.forward, 90 * i);
+        for (int i = 0; i < 4; i++)
+        {
+            ui.imagesToRotate[i].transform.position = new Vector3(0, 300, 0);
+            ui.imagesToRotate[i].transform.RotateAround(Vector3.zero, Vector3.forward, 90 * i);
+        }
         ui.rotationSpeed = 20;
         ui.rotationSpeedSelf = 40;
         ui.soundOn = new Sprite { name = "SoundOn" };
