@@ -149,7 +149,11 @@ public class AdsScript : MonoBehaviour
     private void RewardVideoReward(object e, Reward eventArgs)
     {
         // The reward can arrive while the game is paused, so RewardPlayer runs with timeScale 0.
-        GMScript.Instance.playerScript.RewardPlayer();
+        // Ad objects of earlier scene loads stay subscribed; only the current scene's one rewards.
+        if (GMScript.Instance.adsScript == this)
+        {
+            GMScript.Instance.playerScript.RewardPlayer();
+        }
     }
 
     private void RewardVideoFailedToLoad(object e, System.EventArgs eventArgs)

@@ -39,6 +39,8 @@ public class MenuTests : GameTest
     public void YesWatchesTheVideoCountsThreeToZeroAndRevivesWithAClearTrack()
     {
         Game();
+        for (int reload = 0; reload < 2; reload++)
+            foreach (string click in new[] { "click Start", "click Pause", "click Home" }) Do(click);
         Engine.Run(0.2f);
         Die();
         Do("click Yes");
