@@ -69,6 +69,8 @@ public class UIScript : MonoBehaviour
             // sprite to decide which way to toggle.
             soundBtn.GetComponent<Image>().sprite = soundOff;
             soundBtnInPause.GetComponent<Image>().sprite = soundOff;
+            // The reloaded player's sounds start unmuted, so they are muted to match the music.
+            gmInst.player.GetComponent<PlayerScript>().SoundOnOff();
         }
         else
         {

@@ -143,7 +143,7 @@ public class MenuTests : GameTest
         Assert.False(music.mute || Player.pickUpSOund.mute);
         Do("click Sound");
         Do("click Home");
-        Assert.True(music.mute);
+        Assert.True(music.mute && Player.pickUpSOund.mute && Player.deathSound.mute);
         Assert.Equal(UI.soundOff, UI.soundBtn.image.sprite);
     }
 
