@@ -258,7 +258,7 @@ public class MenuTests : GameTest
         var send = (AndroidJavaObject)chooser.fields["android.intent.extra.INTENT"];
         Assert.Equal("Share Via", chooser.fields["android.intent.extra.TITLE"]);
         Assert.Equal(("android.intent.action.SEND", "text/plain"), (send.fields["action"], send.fields["type"]));
-        Assert.Equal("Shapes Evade", send.fields["android.intent.extra.SUBJECT"]);
+        Assert.Equal(Get<string>(Object.FindObjectsOfType<ShareAndRate>().Single(), "subject"), send.fields["android.intent.extra.SUBJECT"]);
     }
 
     [Fact]
