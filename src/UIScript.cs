@@ -373,13 +373,16 @@ public class UIScript : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // On Android the Escape key is the back button: during a run it pauses, otherwise it
-            // quits.
+            // quits. On the death screen it does nothing, so the pause menu does not cover it.
             if (gmInst.playerScript.startGame)
             {
                 //If the game is already started
                 //When the back button is pressed, the game should be paused
                 //And the user should be returned to the pause menu
-                PauseBtnPressed();
+                if (!gmInst.playerScript.isDead)
+                {
+                    PauseBtnPressed();
+                }
             }
             else
             {

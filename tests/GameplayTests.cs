@@ -383,6 +383,8 @@ public class GameplayTests : GameTest
             Assert.True(GoogleMobileAds.Api.BannerView.AnyShowing);
             Engine.Step();
             Assert.False(ring);
+            Do("escape");
+            Assert.False(GM.pauseMenu.activeSelf || Application.quitRequested);
             Do("wait 8.9");
             Assert.Equal("0", UI.countDownText.text);
             Assert.True(UI.yesBtn.enabled);
