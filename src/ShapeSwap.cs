@@ -39,15 +39,18 @@ public class ShapeSwap : MonoBehaviour
             currentLerpTime += Time.deltaTime;
 
             // Both colliders stay off while the pieces slide, so neither can be hit mid-swap. They
-            // turn on once lerpTime has passed.
+            // turn on once lerpTime has passed, and in that frame alone the pieces trade rotations.
             if (currentLerpTime > lerpTime)
             {
                 currentLerpTime = lerpTime;
+                if (!tempCurrentShape.GetComponent<BoxCollider>().enabled)
+                {
+                    Quaternion currentRotation = tempCurrentShape.transform.rotation;
+                    tempCurrentShape.transform.rotation = tempShapeToSwap.transform.rotation;
+                    tempShapeToSwap.transform.rotation = currentRotation;
+                }
                 tempCurrentShape.GetComponent<BoxCollider>().enabled = true;
                 tempShapeToSwap.GetComponent<BoxCollider>().enabled = true;
-
-                tempCurrentShape.transform.rotation = tempShapeToSwap.transform.rotation;
-                tempShapeToSwap.transform.rotation = tempCurrentShape.transform.rotation;
 
             }
 

@@ -279,12 +279,16 @@ public class GameplayTests : GameTest
         GameObject swap = RunWith(GM.shapeSwapObstacle, 500);
         Transform own = OwnSlot(swap);
         Vector3 start = own.localPosition, target = Get<Vector3>(swap.GetComponent<ShapeSwap>(), "swapLocation");
+        Transform other = Get<GameObject>(swap.GetComponent<ShapeSwap>(), "tempShapeToSwap").transform;
+        (Quaternion ownRotation, Quaternion otherRotation) = (own.rotation, other.rotation);
         Assert.False(own.GetComponent<BoxCollider>().enabled);
         Engine.Run(0.5f);
         Assert.Equal(start, own.localPosition);
         Engine.Run(0.5f + 0.6f);
         Assert.True(Vector3.Distance(target, own.localPosition) < 0.01f);
         Assert.True(own.GetComponent<BoxCollider>().enabled);
+        Engine.Step();
+        Assert.True(own.rotation == otherRotation && other.rotation == ownRotation);
     }
 
     [Fact]
