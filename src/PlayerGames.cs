@@ -14,8 +14,6 @@ public class PlayerGames : MonoBehaviour
 
     private void Awake()
     {
-        instance = this;
-
         if (instance != this && instance != null)
         {
             Destroy(gameObject);

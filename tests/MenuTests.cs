@@ -99,6 +99,7 @@ public class MenuTests : GameTest
         Assert.Equal(3, PlayerPrefs.GetInt("HighScore"));
         Assert.True(GM.startMenu.activeSelf && !GM.HUD.activeSelf && !Player.startGame);
         Assert.Single(GameObject.FindGameObjectsWithTag("BG"));
+        Assert.Single(Object.FindObjectsOfType<PlayerGames>());
     }
 
     [Fact]
