@@ -87,7 +87,7 @@ public class AdsScript : MonoBehaviour
     {
 
         // Each request builds a new InterstitialAd and subscribes new handlers to it, so the
-        // closed ad is destroyed first.
+        // closed or failed ad is destroyed first.
         interstitialAd = new InterstitialAd(interstitialId);
         AdRequest adRequest = new AdRequest.Builder().Build();
         interstitialAd.LoadAd(adRequest);
@@ -185,6 +185,7 @@ public class AdsScript : MonoBehaviour
 
     private void RequestInterstitialAfterSomeTime()
     {
+        interstitialAd.Destroy();
         RequestInterstitial();
     }
 

@@ -64,9 +64,14 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd : FullScreenAd
     {
+        internal static List<InterstitialAd> all = new List<InterstitialAd>();
+        bool destroyed;
         public event EventHandler<EventArgs> OnAdClosed;
 
-        public InterstitialAd(string adUnitId) { }
+        /// <summary>How many interstitials are built and not destroyed: ads the plugin still holds.</summary>
+        public static int Held => all.FindAll(a => !a.destroyed).Count;
+
+        public InterstitialAd(string adUnitId) => all.Add(this);
 
         public void LoadAd(AdRequest request) => Load();
 
@@ -77,7 +82,11 @@ namespace GoogleMobileAds.Api
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Destroy() => loaded = false;
+        public void Destroy()
+        {
+            loaded = false;
+            destroyed = true;
+        }
     }
 
     public class RewardBasedVideoAd : FullScreenAd

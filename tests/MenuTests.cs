@@ -185,6 +185,7 @@ public class MenuTests : GameTest
         var ads = GM.adsScript;
         Do("wait 1");
         Assert.True(Get<InterstitialAd>(ads, "interstitialAd").IsLoaded());
+        Assert.Equal(1, InterstitialAd.Held);
         Assert.False(Get<RewardBasedVideoAd>(ads, "rewardBasedVideoAd").IsLoaded());
         Do("wait 1");
         Assert.True(Get<RewardBasedVideoAd>(ads, "rewardBasedVideoAd").IsLoaded());
