@@ -27,8 +27,12 @@ public class SplashScreen : MonoBehaviour
 
     IEnumerator Pitch()
     {
-        yield return new WaitForSeconds(0.1f);
-        backgroundSound.pitch += 0.01f;
+        // Ramps the slowed sound up by 0.01 every 0.1 s until it plays at normal pitch.
+        while (backgroundSound.pitch < 1f)
+        {
+            yield return new WaitForSeconds(0.1f);
+            backgroundSound.pitch += 0.01f;
+        }
     }
 
     void FadeIn()

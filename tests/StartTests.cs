@@ -13,6 +13,7 @@ public class StartTests : GameTest
         Assert.Equal("Splash", Engine.SceneName);
         Assert.Equal(1f, splash.splashImg.canvasRenderer.GetAlpha());
         Assert.Equal(1f, splash.backGround.canvasRenderer.GetAlpha());
+        Assert.InRange(splash.backgroundSound.pitch, 0.6f, 0.7f);
         Engine.Run(0.2f);
         Assert.Equal("Game", Engine.SceneName);
         Assert.True(GMScript.Instance.startMenu.activeSelf);
