@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Host
 {
-    static readonly string[] ObstacleTags = { "NormalObstacle", "SwirlyObstacle", "ShapeSwapObstacle", "MultipleShapeSwap", "TwistedSwirly" };
+    public static readonly string[] ObstacleTags = { "NormalObstacle", "SwirlyObstacle", "ShapeSwapObstacle", "MultipleShapeSwap", "TwistedSwirly" };
 
     public static int Main(string[] args)
     {

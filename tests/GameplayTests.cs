@@ -6,10 +6,8 @@ using Xunit;
 
 public class GameplayTests : GameTest
 {
-    static readonly string[] ObstacleTags = { "NormalObstacle", "SwirlyObstacle", "ShapeSwapObstacle", "MultipleShapeSwap", "TwistedSwirly" };
-
     static GameObject[] Obstacles() => Object.FindObjectsOfType<GameObject>()
-        .Where(o => o.transform.parent == null && ObstacleTags.Contains(o.tag)).ToArray();
+        .Where(o => o.transform.parent == null && Host.ObstacleTags.Contains(o.tag)).ToArray();
 
     [Fact]
     public void TutorialRunsItsSevenStepsThenStartsTheRun()
