@@ -116,7 +116,7 @@ public class AddShapes : MonoBehaviour
                 do
                 {
                     // Only the first five entries of ShapesArray are ever drawn.
-                    l_SpawnedShape = (GameObject)ShapesArray[Random.Range(0, 5)];
+                    l_SpawnedShape = ShapesArray[Random.Range(0, 5)];
                 } while (l_SpawnedShape.tag != l_CurrentShapeName);
 
                 Vector3 shapePosition = new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z);
@@ -152,7 +152,7 @@ public class AddShapes : MonoBehaviour
                 // always uncollectible.
                 do
                 {
-                    l_SpawnedShape = (GameObject)ShapesArray[Random.Range(0, 5)];
+                    l_SpawnedShape = ShapesArray[Random.Range(0, 5)];
                 } while (l_SpawnedShape.tag == l_CurrentShapeName);
 
                 Vector3 shapePosition = new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z);
@@ -178,7 +178,7 @@ public class AddShapes : MonoBehaviour
 
             do
             {
-                l_SpawnedShape = (GameObject)ShapesArray[Random.Range(0, 5)];
+                l_SpawnedShape = ShapesArray[Random.Range(0, 5)];
             } while (l_SpawnedShape.tag != l_CurrentShapeName);
 
             Vector3 shapePosition = new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z);

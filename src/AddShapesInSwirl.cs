@@ -28,7 +28,7 @@ public class AddShapesInSwirl : MonoBehaviour
         currentShapeName = GMScript.Instance.currentMeshName;
         do
         {
-            currentShape = (GameObject)ShapesArray[Random.Range(0, 5)];
+            currentShape = ShapesArray[Random.Range(0, 5)];
         } while (currentShape.tag != currentShapeName);
 
 
@@ -139,9 +139,9 @@ public class AddShapesInSwirl : MonoBehaviour
 
         do
         {
-            l_SpawnedShape = (GameObject)ShapesArray[Random.Range(0, 5)];
+            l_SpawnedShape = ShapesArray[Random.Range(0, 5)];
         } while (l_SpawnedShape.tag == currentShapeName);
-        GameObject shape = (GameObject)Instantiate(l_SpawnedShape, new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z + zForShapes), Quaternion.identity);
+        GameObject shape = Instantiate(l_SpawnedShape, new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z + zForShapes), Quaternion.identity);
 
         shape.transform.parent = this.gameObject.transform;
 
@@ -163,7 +163,7 @@ public class AddShapesInSwirl : MonoBehaviour
 
     void CollectSpawnShape(bool bClockwise)
     {
-        GameObject shape = (GameObject)Instantiate(currentShape, new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z + zForShapes), Quaternion.identity);
+        GameObject shape = Instantiate(currentShape, new Vector3(transform.position.x, transform.position.y + 35f, transform.position.z + zForShapes), Quaternion.identity);
         shape.transform.parent = this.gameObject.transform;
         shape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
 
