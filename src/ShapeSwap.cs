@@ -14,7 +14,7 @@ public class ShapeSwap : MonoBehaviour
     GameObject tempCurrentShape;
     public float lerpTime;
     float currentLerpTime;
-    float startTime;
+    float swapDistance;
 
     void Start()
     {
@@ -24,17 +24,17 @@ public class ShapeSwap : MonoBehaviour
         // before the player arrives.
         if (GMScript.Instance.playerScript.moveSpeedVector.z >= 250)
         {
-            startTime = 380.0f;
+            swapDistance = 380.0f;
         }
         else
         {
-            startTime = 345.0f;
+            swapDistance = 345.0f;
         }
     }
 
     void Update()
     {
-        if (Vector3.Distance(this.transform.position, GMScript.Instance.player.transform.position) < startTime && tempCurrentShape)
+        if (Vector3.Distance(this.transform.position, GMScript.Instance.player.transform.position) < swapDistance && tempCurrentShape)
         {
             currentLerpTime += Time.deltaTime;
 
