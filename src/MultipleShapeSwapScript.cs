@@ -99,45 +99,45 @@ public class MultipleShapeSwapScript : MonoBehaviour
         {
             if (index == i)                                                     //Mean its the index for the currentShape
             {
-                GameObject temp;
+                GameObject prefab;
                 do
                 {
                     // Keeps drawing until the tag matches currentMeshName; if none of the first
                     // five entries match, this loop never ends.
-                    temp = ShapesArray[Random.Range(0, 5)];                     //Choose Randomly a shape
-                } while (temp.tag != shapeToIgnore);                            //check to see if its equal to current shape
+                    prefab = ShapesArray[Random.Range(0, 5)];                   //Choose Randomly a shape
+                } while (prefab.tag != shapeToIgnore);                          //check to see if its equal to current shape
 
                 //First instantiate the shape, then parent it and rotate it around the center
-                GameObject TempShape = Instantiate(temp, new Vector3(transform.position.x, transform.position.y + 35, 
+                GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, 
                     transform.position.z), Quaternion.identity);
-                TempShape.transform.parent = transform;
+                shape.transform.parent = transform;
                 // Rotates about the world origin, not this object's position, so the ring is
                 // centred on the x and y of the origin.
-                TempShape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
+                shape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
                 angle += 45;
 
-                tempCurrentShape = TempShape;                                   
+                tempCurrentShape = shape;                                   
                 currentShapeLocation = tempCurrentShape.transform.localPosition;
                 tempCurrentShape.GetComponent<BoxCollider>().enabled = false;   //Disable the collider for the tempShape
             }
             else
             {
-                GameObject temp;            
+                GameObject prefab;            
                 do
                 {
-                    temp = ShapesArray[Random.Range(0, 5)];                     //Choose Randomly a shape
-                } while (temp.tag == shapeToIgnore);                            //check to see if its not equal to current shape
+                    prefab = ShapesArray[Random.Range(0, 5)];                   //Choose Randomly a shape
+                } while (prefab.tag == shapeToIgnore);                          //check to see if its not equal to current shape
 
                 //First instantiate the shape, then parent it and rotate it around the center
-                GameObject TempShape = Instantiate(temp, new Vector3(transform.position.x, transform.position.y + 35, 
+                GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, 
                     transform.position.z), Quaternion.identity);
-                TempShape.transform.parent = transform;
-                TempShape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
+                shape.transform.parent = transform;
+                shape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
                 angle += 45;
 
                 if (i == swapShapeIndex)                                    //if its the wrong shapes index then save all the info
                 {
-                    SwapShapeChoosen = TempShape;                           
+                    SwapShapeChoosen = shape;                           
                     SwapShapeChoosen.GetComponent<BoxCollider>().enabled = false;   //Disable its collider too cuz of multiple shots (lerping xd)
                 }
             }

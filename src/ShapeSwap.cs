@@ -83,42 +83,42 @@ public class ShapeSwap : MonoBehaviour
         {
             if (index == i)
             {
-                GameObject temp;
+                GameObject prefab;
 
                 // Draws from the first five prefabs until the tag fits. It never ends if no prefab
                 // there carries the needed tag, or in the other loop if all do.
                 do
                 {
-                    temp = ShapesArray[UnityEngine.Random.Range(0, 5)];
-                } while (temp.tag != currentTag);
+                    prefab = ShapesArray[UnityEngine.Random.Range(0, 5)];
+                } while (prefab.tag != currentTag);
 
-                GameObject temp2 = Instantiate(temp, new Vector3(transform.position.x, transform.position.y + 35, transform.position.z), Quaternion.identity);
+                GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, transform.position.z), Quaternion.identity);
 
-                temp2.transform.parent = this.transform;
-                temp2.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
+                shape.transform.parent = this.transform;
+                shape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
                 angle += 45f;
-                tempCurrentShape = temp2;
-                currentShapeLocation = temp2.transform.localPosition;
+                tempCurrentShape = shape;
+                currentShapeLocation = shape.transform.localPosition;
                 tempCurrentShape.GetComponent<BoxCollider>().enabled = false;
             }
             else
             {
-                GameObject temp;
+                GameObject prefab;
 
                 do
                 {
-                    temp = ShapesArray[UnityEngine.Random.Range(0, 5)];
-                } while (temp.tag == currentTag);
+                    prefab = ShapesArray[UnityEngine.Random.Range(0, 5)];
+                } while (prefab.tag == currentTag);
 
-                GameObject temp2 = Instantiate(temp, new Vector3(transform.position.x, transform.position.y + 35, transform.position.z), Quaternion.identity);
+                GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, transform.position.z), Quaternion.identity);
 
-                temp2.transform.parent = this.transform;
-                temp2.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
+                shape.transform.parent = this.transform;
+                shape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
                 angle += 45f;
 
                 if (i == swapPoint)
                 {
-                    tempShapeToSwap = temp2;
+                    tempShapeToSwap = shape;
                     tempShapeToSwap.GetComponent<BoxCollider>().enabled = false;
                 }
             }

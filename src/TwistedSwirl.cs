@@ -131,19 +131,19 @@ public class TwistedSwirl : MonoBehaviour
     }
     void SpawnShape()
     {
-        GameObject temp;
+        GameObject prefab;
 
         // Loops until a shape not tagged with the player's shape is drawn. It never ends if all of
         // the first five prefabs carry that tag.
         do
         {
-            temp = ShapesArray[UnityEngine.Random.Range(0, 5)];
-        } while (temp.tag == currentShapeName);
+            prefab = ShapesArray[UnityEngine.Random.Range(0, 5)];
+        } while (prefab.tag == currentShapeName);
 
-        GameObject temp2 = Instantiate(temp, new Vector3(transform.position.x, transform.position.y + 35, transform.position.z + zForShapes), Quaternion.identity);
+        GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, transform.position.z + zForShapes), Quaternion.identity);
 
-        temp2.transform.parent = this.transform;
-        temp2.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
+        shape.transform.parent = this.transform;
+        shape.transform.RotateAround(Vector3.zero, Vector3.forward, angle);
 
         zForShapes += zIncrement;
 
