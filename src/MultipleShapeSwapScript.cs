@@ -84,7 +84,7 @@ public class MultipleShapeSwapScript : MonoBehaviour
     {
         //Find the index for the current shape and the wrong shape
         int index = Random.Range(0, 8);
-        string shapeToIgnore = GMScript.Instance.currentMeshName;
+        string currentShapeName = GMScript.Instance.currentMeshName;
         int swapShapeIndex; 
         // Picks a different slot for the wrong shape, so the two swapping shapes are never the
         // same object.
@@ -105,7 +105,7 @@ public class MultipleShapeSwapScript : MonoBehaviour
                     // Keeps drawing until the tag matches currentMeshName; if none of the first
                     // five entries match, this loop never ends.
                     prefab = ShapesArray[Random.Range(0, 5)];                   //Choose Randomly a shape
-                } while (prefab.tag != shapeToIgnore);                          //check to see if its equal to current shape
+                } while (prefab.tag != currentShapeName);                       //check to see if its equal to current shape
 
                 //First instantiate the shape, then parent it and rotate it around the center
                 GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, 
@@ -126,7 +126,7 @@ public class MultipleShapeSwapScript : MonoBehaviour
                 do
                 {
                     prefab = ShapesArray[Random.Range(0, 5)];                   //Choose Randomly a shape
-                } while (prefab.tag == shapeToIgnore);                          //check to see if its not equal to current shape
+                } while (prefab.tag == currentShapeName);                       //check to see if its not equal to current shape
 
                 //First instantiate the shape, then parent it and rotate it around the center
                 GameObject shape = Instantiate(prefab, new Vector3(transform.position.x, transform.position.y + 35, 
