@@ -117,16 +117,16 @@ public class UIScript : MonoBehaviour
     private bool CheckPackageAppIsPresent( string package)
     {
         // Uses the Android Java bridge, so this only works in an Android build.
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
         // Walks every installed package and returns true on the first name that compares equal, so
         // the cost grows with the number of installed apps.
-        AndroidJavaObject launchIntent = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
-        int size = launchIntent.Call<int>("size");
+        AndroidJavaObject installedPackages = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
+        int size = installedPackages.Call<int>("size");
         for (int i = 0; i < size; i++)
         {
-            AndroidJavaObject javaObject = launchIntent.Call<AndroidJavaObject>("get", i);
+            AndroidJavaObject javaObject = installedPackages.Call<AndroidJavaObject>("get", i);
             string packageName = javaObject.Get<string>("packageName");
 
             if (packageName.CompareTo(package) == 0)
