@@ -42,16 +42,16 @@ namespace TMPro.Examples
                     GameObject go = new GameObject();
                     go.transform.position = new Vector3(0, 0, 0);
 
-                    TextMesh textMeshPro = go.AddComponent<TextMesh>();
+                    TextMesh textMesh = go.AddComponent<TextMesh>();
                     // TheFont must be assigned for the TextMesh path. The renderer needs the
                     // font's material to draw its glyphs.
-                    textMeshPro.GetComponent<Renderer>().sharedMaterial = TheFont.material;
-                    textMeshPro.font = TheFont;
+                    textMesh.GetComponent<Renderer>().sharedMaterial = TheFont.material;
+                    textMesh.font = TheFont;
 
-                    textMeshPro.anchor = TextAnchor.MiddleCenter;
-                    textMeshPro.fontSize = 96;
-                    textMeshPro.color = new Color32(255, 255, 0, 255);
-                    textMeshPro.text = "@";
+                    textMesh.anchor = TextAnchor.MiddleCenter;
+                    textMesh.fontSize = 96;
+                    textMesh.color = new Color32(255, 255, 0, 255);
+                    textMesh.text = "@";
                 }
 
             }
