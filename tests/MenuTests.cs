@@ -278,13 +278,13 @@ public class MenuTests : GameTest
             if (spawnType == 0)
             {
                 TextMeshPro[] labels = Object.FindObjectsOfType<TextMeshPro>();
-                Assert.Equal(12, labels.Length);
+                Assert.Equal(bench.NumberOfNPC, labels.Length);
                 Assert.All(labels, t => Assert.Equal(("@", yellow, 96f), (t.text, t.color, t.fontSize)));
             }
             else
             {
                 TextMesh[] labels = Object.FindObjectsOfType<TextMesh>();
-                Assert.Equal(12, labels.Length);
+                Assert.Equal(bench.NumberOfNPC, labels.Length);
                 Assert.All(labels, t => Assert.Equal(("@", yellow, bench.TheFont.material), (t.text, t.color, t.GetComponent<Renderer>().sharedMaterial)));
             }
         }
