@@ -71,8 +71,8 @@ public class AddShapes : MonoBehaviour
             }
             else
             {
-                int temp = Random.Range(0, 2);
-                if (temp == 1)
+                int direction = Random.Range(0, 2);
+                if (direction == 1)
                 {
                     // Negating the speed reverses the spin direction, so rings turn either way
                     // with equal odds.

@@ -75,9 +75,9 @@ public class AddShapesInSwirl : MonoBehaviour
             int collectChance = Random.Range(0, 5);
 
             //To determine whether to spawn shapes clockwise or anticlockwise
-            int temp = Random.Range(0, 2);
+            int direction = Random.Range(0, 2);
             bool clockwise;
-            if (temp == 0)
+            if (direction == 0)
             {
                 clockwise = true;
             }

@@ -177,9 +177,9 @@ public class PlayerScript : MonoBehaviour
     public IEnumerator StartCameraRotation()
     {
         canDoRotation = false;
-        int temp = UnityEngine.Random.Range(0, 2);
+        int direction = UnityEngine.Random.Range(0, 2);
 
-        if (temp == 0)
+        if (direction == 0)
         {
             rotateCamSpeed = UnityEngine.Random.Range(0.4f, 0.5f);
         }
