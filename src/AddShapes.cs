@@ -86,19 +86,19 @@ public class AddShapes : MonoBehaviour
     void SpawnObstacle()
     {
         int BlockSlots; // Decides the obstacle structure i.e either there will be six segments or eight segments
-        int UncollectibleShapeLocation;
+        int CollectibleShapeLocation;
 
         // A moving ring uses six fixed slots, all non-collectible. Slot index 8 never matches, so
         // the only collectible is the orbiting one spawned after the loop.
         if (moveShape)
         {
             BlockSlots = 6;
-            UncollectibleShapeLocation = 8;
+            CollectibleShapeLocation = 8;
         }
         else
         {
             BlockSlots = 8;
-            UncollectibleShapeLocation = Random.Range(0, 8);
+            CollectibleShapeLocation = Random.Range(0, 8);
         }
 
         string l_CurrentShapeName = GMScript.Instance.currentMeshName;
@@ -107,7 +107,7 @@ public class AddShapes : MonoBehaviour
         // circle.
         for (int index = 0; index < BlockSlots; index++)
         {
-            if (UncollectibleShapeLocation == index)
+            if (CollectibleShapeLocation == index)
             {
                 GameObject l_SpawnedShape;
 
