@@ -201,23 +201,23 @@ public class AddShapes : MonoBehaviour
      /// </summary>
      IEnumerator ResizeShape(GameObject shape)
     {
-        bool WillScale_UP = false; // To increase the size or to decrease the size
+        bool shrinking = false; // To increase the size or to decrease the size
 
         while (true)
         {
             if (shape)
             {
-                if (WillScale_UP)
+                if (shrinking)
                 {
                     shape.transform.localScale -= new Vector3(0.05f, 0.05f, 0.05f);
                     if (shape.transform.localScale.x < 0.55f)
-                        WillScale_UP = false;
+                        shrinking = false;
                 }
                 else
                 {
                     shape.transform.localScale += new Vector3(0.05f, 0.05f, 0.05f);
                     if (shape.transform.localScale.x > 1.85f)
-                        WillScale_UP = true;
+                        shrinking = true;
                 }
             }
             yield return new WaitForEndOfFrame();
