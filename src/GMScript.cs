@@ -352,19 +352,19 @@ public class GMScript : MonoBehaviour
 
     private IEnumerator SpawnTwistedSwirly(Vector3 Pos)
     {
-        int k;
+        int swirlCount;
         // From level 4 up a chain has 3 to 5 swirls, otherwise 2 or 3, since the upper bound is
         // excluded.
         if(difficultyLevel >= 4)
         {
-            k = Random.Range(3, 6);
+            swirlCount = Random.Range(3, 6);
         }
         else
         {
-            k = Random.Range(2, 4);
+            swirlCount = Random.Range(2, 4);
         }
         Vector3 spawnLoc = new Vector3(0, 0, Pos.z + DecideDistance());
-        for (int i = 0; i < k; i++)
+        for (int i = 0; i < swirlCount; i++)
         {
             currentTwistedSwirl = Instantiate(twistedSwirl, spawnLoc, Quaternion.identity);
             // Waits so the new swirl has its children set up before its last child is read for the
