@@ -65,7 +65,7 @@ public abstract class GameTest : IDisposable
         for (int frame = 0; frame < 6000 && PlayerT.position.z <= z && !Player.isDead; frame++) Engine.Step();
     }
 
-    /// <summary>The angle of the player's own shape in the ring obstacle ahead.</summary>
+    /// <summary>The slot of the player's own shape in the ring obstacle given.</summary>
     protected Transform OwnSlot(GameObject obstacle)
     {
         foreach (Transform shape in obstacle.transform)
